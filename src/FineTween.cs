@@ -93,7 +93,7 @@ public class FineTween : MonoBehaviour {
 	/// Re-enables move and starts another coroutine without stopping a running one, so two calls
 	/// leave two routines writing localPosition.
 	/// </summary>
-	public void doMove (Vector3 _moveFrom, Vector3 _moveTo, float _duration, float _startDelay, Util_Easing.Ease _moveInType, bool _isLoop, Util_Easing.Ease _moveOutType, Action<GameObject> onComplete) {
+	public void doMove (Vector3 _moveFrom, Vector3 _moveTo, float _duration, float _startDelay, Util_Easing.Ease _moveInType, bool _isLoop, Util_Easing.Ease _moveOutType = Util_Easing.Ease.EaseInOutSine, Action<GameObject> onComplete = null) {
 		isMoveEnable = true;
 		moveFrom = _moveFrom;
 		moveTo = _moveTo;
@@ -114,7 +114,7 @@ public class FineTween : MonoBehaviour {
 
 	#region Scale
 
-	public void doScale (Vector3 _scaleFrom, Vector3 _scaleTo, float _duration, float _startDelay, Util_Easing.Ease _scaleInType, bool _isLoop, Util_Easing.Ease _scaleOutType) {
+	public void doScale (Vector3 _scaleFrom, Vector3 _scaleTo, float _duration, float _startDelay, Util_Easing.Ease _scaleInType, bool _isLoop, Util_Easing.Ease _scaleOutType = Util_Easing.Ease.EaseInOutSine) {
 		scaleFrom = _scaleFrom;
 		scaleTo = _scaleTo;
 		scaleDuration = _duration;
@@ -312,7 +312,7 @@ public class FineTween : MonoBehaviour {
 		yield return new WaitForSeconds (rotationStartDelay);
 		Util_Easing.Function funcIn = Util_Easing.GetEasingFunction (rotateInType);
 		Util_Easing.Function funcOut = Util_Easing.GetEasingFunction (rotateOutType);
-		Quaternion startRotation = transform.rotation;
+		Vector3 startRotation = transform.rotation.eulerAngles;
 		float elapsed = 0;
 		bool firstHalf = true;
 		float percentComplete = 0;
@@ -331,8 +331,7 @@ public class FineTween : MonoBehaviour {
 			} else {
 				if (elapsed < (rotationDuration) && firstHalf) {
 					firstHalf = true;
-					// These values are the quaternion components of the start rotation, but they
-					// are written back as Euler angles.
+					// The start rotation's Euler angles, written back as Euler angles.
 					float newRotX = funcIn (startRotation.x, rotateTo.x, percentComplete);
 					float newRotY = funcIn (startRotation.y, rotateTo.y, percentComplete);
 					float newRotZ = funcIn (startRotation.z, rotateTo.z, percentComplete);

@@ -63,7 +63,7 @@ public class ManagerUIOffers : MonoBehaviour
         //update score text
         inlayScreenshot.transform.Find("highest_score_f").GetComponent<Text>().text = getBiggestScore().ToString();
 
-        StartCoroutine(ManagerUI.instance.playAnimByAsim(0f, inlayScreenshot.gameObject, true));
+        StartCoroutine(ManagerUI.instance.playAnimByElmevo(0f, inlayScreenshot.gameObject, true));
     }
 
     IEnumerator ShareAfterCombiningTexture()
@@ -120,7 +120,7 @@ public class ManagerUIOffers : MonoBehaviour
     {
         if (!isShow)
         {
-            StartCoroutine(ManagerUI.instance.playAnimByAsim(0.2f, panelDiffOffer, false));
+            StartCoroutine(ManagerUI.instance.playAnimByElmevo(0.2f, panelDiffOffer, false));
             return;
         }
 
@@ -253,7 +253,7 @@ public class ManagerUIOffers : MonoBehaviour
     public void showDifferentOfferDialog(string offer_title,
        string objectToShow, bool closeOnBtnClick, System.Action<string> callback = null)
     {
-        StartCoroutine(ManagerUI.instance.playAnimByAsim(0.2f, panelDiffOffer, true));
+        StartCoroutine(ManagerUI.instance.playAnimByElmevo(0.2f, panelDiffOffer, true));
         offerTitle.text = offer_title;
 
         // The index is drawn from the length of GOverBGColors but also used on GOverTextColors, so
@@ -300,7 +300,7 @@ public class ManagerUIOffers : MonoBehaviour
         {
             ManagerSound.instance.playSound(ManagerSound.button_click);
             if (closeOnBtnClick)
-                StartCoroutine(ManagerUI.instance.playAnimByAsim(0f, panelDiffOffer, false));
+                StartCoroutine(ManagerUI.instance.playAnimByElmevo(0f, panelDiffOffer, false));
             if (callback != null) { callback("clicked_yes"); }
         });
     }
