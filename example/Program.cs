@@ -98,12 +98,15 @@ public static class Program {
 		if (line && line.positionCount > 1) s.Append(" line ").Append(line.GetPosition(0)).Append(" to ").Append(line.GetPosition(line.positionCount - 1));
 		Image image = go.GetComponent<Image>();
 		if (image) {
+			if (!image.enabled) s.Append(" hidden");
 			if (image.sprite) s.Append(" sprite ").Append(image.sprite.name);
 			if (image.color != Color.white) s.Append(" colour ").Append(image.color);
 			if (image.fillAmount < 1) s.Append(" fill ").Append(image.fillAmount.ToString("0.##"));
 		}
 		RawImage raw = go.GetComponent<RawImage>();
 		if (raw && raw.texture) s.Append(" texture ").Append(raw.texture.width).Append('x').Append(raw.texture.height);
+		AudioSource audio = go.GetComponent<AudioSource>();
+		if (audio && audio.isPlaying) s.Append(" playing");
 		CanvasGroup group = go.GetComponent<CanvasGroup>();
 		if (group && group.alpha < 1) s.Append(" alpha ").Append(group.alpha.ToString("0.##"));
 		Driver.Output(s.ToString());

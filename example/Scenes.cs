@@ -8,10 +8,14 @@ using UnityEngine.EventSystems;
 /// </summary>
 public static partial class Scenes {
 	/// <summary>
-	/// Build order: Splash (0), GameUI (1) and GamePlay3 (2) go before Board, GamePlay1 after it.
+	/// Build order, as the code loads by index: Splash (0), GameUI (1), GamePlay3 (2).
 	/// </summary>
 	public static void Register() {
+		Driver.RegisterScene("Splash", Splash);
+		Driver.RegisterScene("GameUI", GameUI);
+		Driver.RegisterScene("GamePlay3", GamePlay3);
 		Driver.RegisterScene("Board", Board);
+		Driver.RegisterScene("GamePlay1", GamePlay1);
 	}
 
 	static GameObject Child(Transform parent, string name) {

@@ -56,13 +56,15 @@ public class ManagerPlayerJet : MonoBehaviour {
 	}	
 	void OnTriggerEnter(Collider coll){
 		Debug.Log("Tester55----: " + coll.gameObject.tag);
-		// Any trigger contact, coins included, ends the run and destroys the player.
-		forwardSpeed = 0;
-		ManagerUI.instance.onPlayerDie();
-		Destroy(this.gameObject);
+		// A coin is taken and adds one coin; any other trigger contact ends the run and destroys
+		// the player.
 		if (coll.gameObject.CompareTag ("tag_coin")) {
 			coll.gameObject.SetActive(false);
 			ManagerUIScore.instance.addToTotalCoinWithAnim(1, 0, false); 
+			return;
 		}
+		forwardSpeed = 0;
+		ManagerUI.instance.onPlayerDie();
+		Destroy(this.gameObject);
 	}
 }

@@ -262,6 +262,7 @@ public class ManagerUI : MonoBehaviour
 			}
 			if(panelPauseMenu.activeInHierarchy){
 				Time.timeScale = 1f;
+				DataPreferance.currentGameState = DataPreferance.GameState.Running;
 				panelPauseMenu.SetActive(false);
 			} else if(panelGameOver.activeInHierarchy){
 				// From game over, Escape replays immediately instead of returning home.
