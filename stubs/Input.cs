@@ -67,7 +67,6 @@ namespace UnityEngine {
 		public static bool GetMouseButtonUp(int button) => button == 0 && up;
 		public static bool GetMouseButton(int button) => button == 0 && held;
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
 		public static float GetAxis(string axisName) => axisName == "Mouse X" ? axisX : 0;
 		public static Touch[] touches => (Touch[])touchList.Clone();
 		public static int touchCount => touchList.Length;

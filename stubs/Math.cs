@@ -14,7 +14,6 @@ namespace UnityEngine {
 		public float sqrMagnitude => x * x + y * y;
 		public float magnitude => Mathf.Sqrt(sqrMagnitude);
 		public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
-		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => a + (b - a) * t;
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -49,7 +48,6 @@ namespace UnityEngine {
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => Mathf.Sqrt(sqrMagnitude);
 		public Vector3 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -179,7 +177,6 @@ namespace UnityEngine {
 		public const float Infinity = float.PositiveInfinity, Epsilon = float.Epsilon;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-		public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
 		public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
 		public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
 		public static bool Approximately(float a, float b) => Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8);
@@ -195,13 +192,8 @@ namespace UnityEngine {
 		public static float Sin(float f) => (float)System.Math.Sin(f);
 		public static float Cos(float f) => (float)System.Math.Cos(f);
 		public static float Sqrt(float f) => (float)System.Math.Sqrt(f);
-		public static float Pow(float f, float p) => (float)System.Math.Pow(f, p);
 		public static float Floor(float f) => (float)System.Math.Floor(f);
-		public static int FloorToInt(float f) => (int)System.Math.Floor(f);
-		public static float Round(float f) => (float)System.Math.Round(f);
 		public static int RoundToInt(float f) => (int)System.Math.Round(f);
-		public static int CeilToInt(float f) => (int)System.Math.Ceiling(f);
-		public static float Sign(float f) => f >= 0 ? 1 : -1;
 
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime) =>
 			SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);

@@ -10,7 +10,6 @@ namespace UnityEngine {
 		public static float unscaledTime => (float)Engine.realTime;
 		public static float realtimeSinceStartup => (float)Engine.realTime;
 		public static float deltaTime { get; internal set; } = (float)Engine.Dt;
-		public static float unscaledDeltaTime => (float)Engine.Dt;
 		public static float timeScale { get; set; } = 1;
 		public static int frameCount { get; internal set; }
 	}
@@ -101,13 +100,6 @@ namespace UnityEngine {
 		}
 		public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static void DeleteKey(string key) {
-			if (Prefs.Remove(key)) Save();
-		}
-		public static void DeleteAll() {
-			Prefs.Clear();
-			Save();
-		}
 		public static void Save() {
 			Directory.CreateDirectory(Application.persistentDataPath);
 			var lines = new List<string>();

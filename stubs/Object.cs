@@ -27,7 +27,6 @@ namespace UnityEngine {
 		}
 
 		public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject go = target as GameObject ?? (target as Component)?.go;
 			if (IsNull(go) || go.sceneData == null) return;
@@ -109,12 +108,6 @@ namespace UnityEngine {
 			foreach (Component c in comps) if (c is T t) list.Add(t);
 			return list.ToArray();
 		}
-		public T GetComponentInChildren<T>(bool includeInactive = false) {
-			if (!includeInactive && !activeInHierarchy) return default;
-			T t = GetComponent<T>();
-			for (int i = 0; t == null && i < tr.kids.Count; i++) t = tr.kids[i].go.GetComponentInChildren<T>(includeInactive);
-			return t;
-		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			Alive();
@@ -138,7 +131,6 @@ namespace UnityEngine {
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			gameObject.SendMessage(methodName, value, options);
 		}

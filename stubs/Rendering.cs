@@ -52,7 +52,6 @@ namespace UnityEngine {
 		public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color c) ? c : default;
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 		public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out float f) ? f : 0;
-		public bool HasProperty(string propertyName) => colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName);
 		internal override Object CloneAsset() => new Material(this) { name = name + "(Clone)" };
 	}
 

@@ -64,7 +64,6 @@ namespace UnityEngine.SceneManagement {
 
 		public static int sceneCount => loaded.Count;
 
-		public static Scene GetActiveScene() => new Scene(active);
 		public static bool SetActiveScene(Scene scene) {
 			if (!scene.isLoaded || scene.d == ddol) return false;
 			active = scene.d;

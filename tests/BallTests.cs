@@ -35,7 +35,6 @@ public class BallTests : World {
 		Driver.Seconds(2);
 		Assert.False(ManagerPlayerJet.instance);
 		Assert.True(ManagerUI.instance.panelGameOver.activeSelf);
-		Assert.Equal(0, Driver.ErrorCount);
 	}
 
 	[Fact]

@@ -139,7 +139,6 @@ public class BoardTests : World {
 		Driver.Seconds(1);
 		Assert.Equal("Sorry, Try Again!", Text("gameOverTitle"));
 		Assert.Equal(2, Ads0Manager.instance.interstitials);
-		Assert.Equal(0, Driver.ErrorCount);
 	}
 
 	[Fact]

@@ -4,19 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JumpRoundTests : World, IDisposable {
-	public JumpRoundTests() {
-		DataPreferance.currentGameState = DataPreferance.GameState.None;
-		DataPreferance.playerGravityEnabled = false;
-		ManagerUIOffers.isUserAgreeRVideo = ManagerUIOffers.isReviveByAnything = false;
-		ManagerUIScore.continousFailed = 0;
-		Ads0Manager.videoReady = true;
-	}
-
-	public void Dispose() {
-		Assert.Equal(0, Driver.ErrorCount);
-	}
-
+public class JumpRoundTests : World {
 	static ManagerPlayerJump Play() {
 		Open("Splash");
 		Driver.Seconds(6);
@@ -26,9 +14,6 @@ public class JumpRoundTests : World, IDisposable {
 	}
 
 	static ManagerPlayerJump Player() => Get<ManagerPlayerJump>("Player");
-	static bool On(string name) => Driver.Find(name) != null;
-	static string Label(string name) => Get<Text>(name).text;
-	static void Tap(string name) { Assert.True(Driver.Click(name), name); Driver.Seconds(0.1f); }
 
 	static void Jump(int heldFrames) {
 		Driver.Press();

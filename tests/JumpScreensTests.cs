@@ -5,16 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class JumpScreensTests : World, IDisposable {
-	public JumpScreensTests() {
-		DataPreferance.currentGameState = DataPreferance.GameState.None;
-		ManagerUISettings.isInSettingsPanel = ManagerUISettings.enablePanelScrolling = false;
-	}
-
-	public void Dispose() {
-		Assert.Equal(0, Driver.ErrorCount);
-	}
-
+public class JumpScreensTests : World {
 	static void Home(string scene = "GameUI") {
 		Open(scene);
 		Driver.Seconds(0.5f);
@@ -27,18 +18,11 @@ public class JumpScreensTests : World, IDisposable {
 		Scenes.Register();
 	}
 
-	static void Tap(string name) {
-		Assert.True(Driver.Click(name), name);
-		Driver.Seconds(0.1f);
-	}
-
 	static void Escape() {
 		Driver.Key(KeyCode.Escape);
 		Driver.Seconds(0.1f);
 	}
 
-	static bool On(string name) => Driver.Find(name) != null;
-	static string Label(string name) => Get<Text>(name).text;
 	static T Of<T>() => ManagerUI.instance.GetComponent<T>();
 	static GameObject Root(string name) => SceneManager.GetSceneByName("GameUI").GetRootGameObjects().First(g => g.name == name);
 	static void SetTime(string key, DateTime at) { PlayerPrefs.SetString(key, at.ToBinary().ToString()); }

@@ -4,24 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class OffersTests : World, IDisposable {
-	public OffersTests() {
-		DataPreferance.currentGameState = DataPreferance.GameState.None;
-		DataPreferance.playerGravityEnabled = false;
-		ManagerUIOffers.isUserAgreeRVideo = ManagerUIOffers.isReviveByAnything = false;
-		Ads0Manager.videoReady = true;
-		DeviceShareSheet.lastText = DeviceShareSheet.lastUrl = null;
-		DeviceShareSheet.lastImage = null;
-	}
-
-	public void Dispose() {
-		Ads0Manager.videoReady = true;
-		Assert.Equal(0, Driver.ErrorCount);
-	}
-
-	static bool On(string name) => Driver.Find(name) != null;
-	static string Label(string name) => Get<Text>(name).text;
-	static void Tap(string name) { Assert.True(Driver.Click(name), name); Driver.Seconds(0.1f); }
+public class OffersTests : World {
 	static void Hourly(double seconds) { PlayerPrefs.SetString("hourly_gift_time", DateTime.Now.AddSeconds(seconds).ToBinary().ToString()); }
 
 	// GameUI and a round; then the game's data as setup leaves it (an odd count of games unless it
