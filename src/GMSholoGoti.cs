@@ -320,6 +320,10 @@ public class GMSholoGoti : MonoBehaviour {
 						ienumerMoreEat = showMoreEatRoutine(5);
 						StartCoroutine(ienumerMoreEat);
 					}else {
+						if(ienumerMoreEat != null) {
+							StopCoroutine(ienumerMoreEat);
+							componentGameUI.HideShowEatTimeOver(false, null);
+						}
 						turnPlayerToNext();
 					}
 				}));
@@ -590,7 +594,7 @@ public class GMSholoGoti : MonoBehaviour {
 		{ "chal_2.5_5.5", new Vector2[]{ new Vector2(3,6),new Vector2(2,5), new Vector2(2,5.5f)}},
 
 
-		{ "chal_0_5", new Vector2[]{ new Vector2(1,5), new Vector2(0,4)}},
+		{ "chal_0_5", new Vector2[]{ new Vector2(1,5), new Vector2(1,4), new Vector2(0,4)}},
 		{ "chal_1_5", new Vector2[]{ new Vector2(2,5), new Vector2(1,4),new Vector2(0,5)}},
 	    { "chal_2_5", new Vector2[]{ new Vector2(1.5f,5.5f), new Vector2(2,5.5f),new Vector2(2.5f,5.5f), new Vector2(3,5), new Vector2(3,4), new Vector2(2,4), new Vector2(1,4), new Vector2(1,5)}},
 		{ "chal_3_5", new Vector2[]{ new Vector2(4,5), new Vector2(3,4), new Vector2(2,5)}},

@@ -81,6 +81,9 @@ public class BoardTests : World {
 		Assert.Equal("tag_1", Piece("2,3").tag);
 		Assert.Equal("tag_0", Piece("2,2").tag);
 		Assert.True(GMSholoGoti.isPlayer2Turn);
+		Play("1,4>1,3 4,2>4,3 0,5>1,4");
+		Assert.Equal("tag_2", Piece("1,4").tag);
+		Assert.False(GMSholoGoti.isPlayer2Turn);
 	}
 
 	[Fact]
@@ -100,8 +103,12 @@ public class BoardTests : World {
 		Assert.Equal("14", Text("textRemainP2UP"));
 		Assert.Equal("5", Text("textEatTimeP1"));
 		Assert.False(GMSholoGoti.isPlayer2Turn);
-		Driver.Seconds(5);
+		Play("4,3>4,5 4,5>2,3");
+		Assert.Equal("12", Text("textRemainP2UP"));
 		Assert.Null(Text("textEatTimeP1"));
+		Assert.True(GMSholoGoti.isPlayer2Turn);
+		Driver.Click(Piece("2,4").name);
+		Driver.Seconds(5);
 		Assert.True(GMSholoGoti.isPlayer2Turn);
 	}
 
