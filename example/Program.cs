@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 public static class Program {
 	public static void Main(string[] args) {
 		if (args.Length == 0) {
-			Console.Error.WriteLine("usage: dotnet run --project example -- SCENE [--platform Android|iOS|Tizen|Desktop] [--offline] [--no-video]");
+			Console.Error.WriteLine("usage: dotnet run --project example -- SCENE [--platform Android|iOS|Tizen|Desktop] [--offline] [--no-video] [--skip-video]");
 			Environment.Exit(2);
 		}
 		Driver.Reset();
@@ -22,6 +22,9 @@ public static class Program {
 			}
 			else if (args[i] == "--no-video") {
 				Ads0Manager.videoReady = false;
+			}
+			else if (args[i] == "--skip-video") {
+				Ads0Manager.videoSkipped = true;
 			}
 			else if (args[i] == "--platform" && i + 1 < args.Length) {
 				switch (args[++i]) {

@@ -91,7 +91,7 @@ public class FineTween : MonoBehaviour {
 	#region Move
 	/// <summary>
 	/// Re-enables move and starts another coroutine without stopping a running one, so two calls
-	/// leave two routines writing localPosition.
+	/// leave two routines writing the position.
 	/// </summary>
 	public void doMove (Vector3 _moveFrom, Vector3 _moveTo, float _duration, float _startDelay, Util_Easing.Ease _moveInType, bool _isLoop, Util_Easing.Ease _moveOutType = Util_Easing.Ease.EaseInOutSine, Action<GameObject> onComplete = null) {
 		isMoveEnable = true;
@@ -179,7 +179,8 @@ public class FineTween : MonoBehaviour {
 
 		// UI position
 		RectTransform myRectTransform = GetComponent<RectTransform> ();
-		// On UI objects the anchored position replaces the world position as the start.
+		// On UI objects the anchored position replaces the world position as the start, and the
+		// tween writes the anchored position.
 		if (myRectTransform != null) {
 			startPos = myRectTransform.anchoredPosition;
 		}
@@ -204,7 +205,11 @@ public class FineTween : MonoBehaviour {
 				float newPosX = funcIn (startPos.x, moveTo.x, percentComplete);
 				float newPosY = funcIn (startPos.y, moveTo.y, percentComplete);
 				float newPosZ = funcIn (startPos.z, moveTo.z, percentComplete);
-				transform.localPosition = new Vector3 (newPosX, newPosY, newPosZ);
+				if (myRectTransform != null) {
+					myRectTransform.anchoredPosition = new Vector2 (newPosX, newPosY);
+				} else {
+					transform.position = new Vector3 (newPosX, newPosY, newPosZ);
+				}
 			} else {
 				// Reaching the end of the in half resets the clock so the out half also starts at
 				// 0.
@@ -216,7 +221,11 @@ public class FineTween : MonoBehaviour {
 				float newPosX = funcOut (moveTo.x, startPos.x, percentComplete);
 				float newPosY = funcOut (moveTo.y, startPos.y, percentComplete);
 				float newPosZ = funcOut (moveTo.z, startPos.z, percentComplete);
-				transform.localPosition = new Vector3 (newPosX, newPosY, newPosZ);
+				if (myRectTransform != null) {
+					myRectTransform.anchoredPosition = new Vector2 (newPosX, newPosY);
+				} else {
+					transform.position = new Vector3 (newPosX, newPosY, newPosZ);
+				}
 
 				// After the out half the in half runs again; a loop stops only by the checks after
 				// the yield.

@@ -42,7 +42,7 @@ public class ManagerGameCam : MonoBehaviour {
 		while (elapsedTime < time) {
 			gameCamera.transform.position = Vector3.Lerp(startPosition, toPosition, elapsedTime/time);
 			elapsedTime += Time.deltaTime;
-			yield return DataConstants.delayP02s;
+			yield return null;
 		}
 		// Snaps to the exact target, since the last lerp step usually stops short of 1.
 		gameCamera.transform.position = toPosition;
@@ -92,7 +92,7 @@ public class ManagerGameCam : MonoBehaviour {
 		float progress = initialPower;
 		while (progress <= toPower) {
 			progress +=  Time.deltaTime * speed;
-			theRenderer.material.SetFloat("_Power", Util_Easing.EaseOutSine(0, 1, progress));
+			theRenderer.material.SetFloat("_Power", Util_Easing.EaseOutSine(initialPower, toPower, Mathf.InverseLerp(initialPower, toPower, progress)));
 			yield return null;
 		}
 		yield return DataConstants.delayP2s;

@@ -237,6 +237,7 @@ public class ManagerUI : MonoBehaviour
 				return;
 			}
 			if(panelExitMenu.activeInHierarchy){
+				btnPlay.gameObject.SetActive (true);
 				StartCoroutine(playAnimByElmevo(0f,panelExitMenu,false));
 				return;
 			}
@@ -567,7 +568,7 @@ public class ManagerUI : MonoBehaviour
 	}
 
 	void showExitMenuDialog(){
-		// Play is hidden while the exit dialog is up and restored only by Stay.
+		// Play is hidden while the exit dialog is up and restored by Stay or by Escape.
 		btnPlay.gameObject.SetActive (false);
 		StartCoroutine(playAnimByElmevo (0f, panelExitMenu, true));
 		btnStay.onClick.RemoveAllListeners ();

@@ -151,7 +151,7 @@ public class ManagerUIGift : MonoBehaviour
 
                     btnGiftGetHourly.gameObject.SetActive(false);
                 }
-                else
+                else if (!splash_white.activeSelf)
                 {
                     StartCoroutine(generateGiftCoin());
                 }
@@ -219,9 +219,9 @@ public class ManagerUIGift : MonoBehaviour
         textHourlyGift.GetComponent<FineTween>().doScale(Vector3.zero,
                                                                            new Vector3(1.5f, 1.5f, 0f), animTime,
                                                                            0f, Util_Easing.Ease.EaseOutSine, false);
+        hourlyBaseCoin += addToEachStep;
         yield return new WaitForSeconds(animTime);
 
-        hourlyBaseCoin += addToEachStep;
         textHourlyGift.text = hourlyBaseCoin.ToString();
 
         textHourlyGift.GetComponent<FineTween>().doScale(Vector3.zero,

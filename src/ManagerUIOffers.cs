@@ -204,17 +204,18 @@ public class ManagerUIOffers : MonoBehaviour
                 }
                 else
                 {
-                    // The reward panel opens whatever value isCompleted has.
+                    // The reward panel opens only when the video was watched to its end.
                     Ads0Manager.instance.ShowRewardedVideo((bool isCompleted) =>
                     {
-                        componantGift.ShowGiftHourlyPanel(40, 5);
+                        if (isCompleted)
+                            componantGift.ShowGiftHourlyPanel(40, 5);
                     });
                 }
             });
         }
 
         //5. Invite Friend
-        else if (UnityEngine.Random.Range(0, 2) == 0)
+        else if (is_InviteFriend && UnityEngine.Random.Range(0, 2) == 0)
         {
             showDifferentOfferDialog("INVITE FRIENDS", "img_invite_friend", false, (string yes) =>
             {
@@ -224,7 +225,7 @@ public class ManagerUIOffers : MonoBehaviour
         }
 
         //6. Check More Games
-        else if (is_InviteFriend && UnityEngine.Random.Range(0, 2) == 0)
+        else if (UnityEngine.Random.Range(0, 2) == 0)
         {
             showDifferentOfferDialog("MORE GAMES", "img_more_games", false, (string yes) =>
             {

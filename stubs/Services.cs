@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class Ads0Manager : MonoBehaviour {
 	public static Ads0Manager instance;
-	public static bool videoReady = true;
+	public static bool videoReady = true, videoSkipped;
 	public bool bannerShown;
 	public int interstitials, videos;
 
@@ -19,8 +19,8 @@ public class Ads0Manager : MonoBehaviour {
 
 	public void ShowRewardedVideo(System.Action<bool> onDone) {
 		if (videoReady) videos++;
-		Driver.Output?.Invoke(videoReady ? "Ads: rewarded video" : "Ads: rewarded video not ready");
-		if (onDone != null) onDone(videoReady);
+		Driver.Output?.Invoke(videoReady ? "Ads: rewarded video" + (videoSkipped ? " closed before its end" : "") : "Ads: rewarded video not ready");
+		if (onDone != null) onDone(videoReady && !videoSkipped);
 	}
 }
 

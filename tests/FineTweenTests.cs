@@ -10,10 +10,15 @@ public class FineTweenTests : World {
 	[Fact]
 	public void MoveWithoutLoopEndsAtTargetAndCompletes() {
 		FineTween tween = Tween();
+		// Under a moved parent, the start and the target are world positions.
+		tween.transform.SetParent(new GameObject("parent").transform);
+		tween.transform.parent.position = new Vector3(10, 0, 0);
 		GameObject done = null;
 		tween.doMove(Vector3.zero, new Vector3(4, 2, 0), 0.5f, 0f, Util_Easing.Ease.EaseOutSine, false, Util_Easing.Ease.EaseInOutSine, go => done = go);
+		Driver.Step();
+		Assert.InRange(tween.transform.position.x, 9f, 10f);
 		Driver.Seconds(1f);
-		Assert.Equal(new Vector3(4, 2, 0), tween.transform.localPosition);
+		Assert.Equal(new Vector3(4, 2, 0), tween.transform.position);
 		Assert.Same(tween.gameObject, done);
 	}
 

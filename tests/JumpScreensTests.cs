@@ -88,6 +88,7 @@ public class JumpScreensTests : World {
 		Assert.True(On("panelExitMenu"));
 		Escape();
 		Assert.False(On("panelExitMenu"));
+		Assert.True(On("btnPlay"));
 		Escape();
 		Tap("btnQuitGame");
 		Assert.True(Driver.QuitRequested);

@@ -115,17 +115,24 @@ public class OffersTests : World {
 		Assert.False(On("panelGiftHourly"));
 		Tap("btnAnyClose");
 		Replay();
-		Ads0Manager.videoReady = true;
+		Ads0Manager.videoReady = Ads0Manager.videoSkipped = true;
 		PlayerPrefs.SetInt("game_played_num", 1);
 		Assert.Equal("VIDEO COIN", Die(1));
 		Tap("btnMultiOffer");
 		Assert.Equal(1, Ads0Manager.instance.videos);
+		Assert.False(On("panelGiftHourly"));
+		Replay();
+		Ads0Manager.videoSkipped = false;
+		PlayerPrefs.SetInt("game_played_num", 1);
+		Assert.Equal("VIDEO COIN", Die(1));
+		Tap("btnMultiOffer");
+		Assert.Equal(2, Ads0Manager.instance.videos);
 		AssertChestGives(40);
 	}
 
 	[Fact]
 	public void InviteFriendsOpensTheInvitePanelAndEscapeClosesIt() {
-		Assert.Equal("INVITE FRIENDS", Offer(2));
+		Assert.Equal("INVITE FRIENDS", Offer(2, () => Application.platform = RuntimePlatform.Android));
 		Assert.False(On("panelInviteFriends"));
 		Tap("btnMultiOffer");
 		Assert.True(On("panelInviteFriends"));

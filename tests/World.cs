@@ -24,6 +24,7 @@ public abstract class World : IDisposable {
 		ManagerUISettings.isInSettingsPanel = ManagerUISettings.enablePanelScrolling = false;
 		ManagerUIScore.continousFailed = 0;
 		Ads0Manager.videoReady = true;
+		Ads0Manager.videoSkipped = false;
 		DeviceShareSheet.lastText = DeviceShareSheet.lastUrl = null;
 		DeviceShareSheet.lastImage = null;
 	}
