@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -115,12 +116,12 @@ public class GMSholoGoti : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Keys are built from float-to-string, so 2 becomes "2" and 1.5 becomes "1.5". These must
-	/// match the dictionary keys exactly. A position that is not a board point has no key, and the
-	/// lookup throws.
+	/// Keys are built from invariant float-to-string, so 2 becomes "2" and 1.5 becomes "1.5" in any
+	/// locale. These must match the dictionary keys exactly. A position that is not a board point
+	/// has no key, and the lookup throws.
 	/// </summary>
 	Vector2[] getChalArrayForPosition(Vector2 thePos) {
-		string key = "chal_" + thePos.x + "_" + thePos.y;
+		string key = "chal_" + thePos.x.ToString(CultureInfo.InvariantCulture) + "_" + thePos.y.ToString(CultureInfo.InvariantCulture);
 		return chalDic[key];
 	}
 
@@ -128,7 +129,7 @@ public class GMSholoGoti : MonoBehaviour {
 	/// Each Vector4 in eatDic is (x, y) of the piece jumped over and (z, w) of the landing point.
 	/// </summary>
 	Vector4[] getEatArrayForPosition(Vector2 thePos) {
-		string key = "eat_" + thePos.x + "_" + thePos.y;
+		string key = "eat_" + thePos.x.ToString(CultureInfo.InvariantCulture) + "_" + thePos.y.ToString(CultureInfo.InvariantCulture);
 		return eatDic[key];
 	}
 
@@ -274,6 +275,10 @@ public class GMSholoGoti : MonoBehaviour {
 	}
 
 	public void OnMyPieceClicked(GameObject gmTouch) {
+		// No click counts while a move, the computer's included, is under way.
+		if (isMovePrecessing) {
+			return;
+		}
 		// Side 2 pieces can be selected only in a mode other than Single, where the computer moves
 		// them.
 		if ((gmTouch.CompareTag("tag_1") && !isPlayer2Turn) || (gmTouch.CompareTag("tag_2") && isPlayer2Turn && currentPlayerMode != playerMode.Single)) {
@@ -289,11 +294,18 @@ public class GMSholoGoti : MonoBehaviour {
 			bool isCanMove = chalablePos.Contains((Vector2)gmTouch.transform.position);
 			if (isCanMove) {
 				HideShowSelectedMark(false, Vector3.zero);
+				// A step ends a capture chain, so its countdown stops.
+				if(ienumerMoreEat != null) {
+					StopCoroutine(ienumerMoreEat);
+					componentGameUI.HideShowEatTimeOver(false, null);
+				}
+				isMovePrecessing = true;
 				StartCoroutine(MovePieceCoroutine(selectedPiece, gmTouch.transform.position, 0.7f));
 				// A move is a swap. The piece goes to the slot's position and the free slot object
 				// goes to the piece's old position. Both positions are read before either
 				// coroutine changes them.
 				StartCoroutine(MovePieceCoroutine(gmTouch, selectedPiece.transform.position, 0.7f, (bool onComplete) => {
+					isMovePrecessing = false;
 					turnPlayerToNext();
 				}));
 			}
@@ -305,8 +317,14 @@ public class GMSholoGoti : MonoBehaviour {
 			if (isCanMoreEat) {
 				HideShowSelectedMark(false, Vector3.zero);
 				disapearTheGM(moreEatingPiece);
+				// The countdown must not pass the turn while the jump slides.
+				if(ienumerMoreEat != null) {
+					StopCoroutine(ienumerMoreEat);
+				}
+				isMovePrecessing = true;
 				StartCoroutine(MovePieceCoroutine(selectedPiece, gmTouch.transform.position, 0.7f));
 				StartCoroutine(MovePieceCoroutine(gmTouch, selectedPiece.transform.position, 0.7f, (bool onComplete) => {
+					isMovePrecessing = false;
 
 					// Runs after the slide, so selectedPiece's name and position are already those
 					// of the landing point.
@@ -337,7 +355,7 @@ public class GMSholoGoti : MonoBehaviour {
 
 	/// <summary>
 	/// Computer turn for side 2 after a 2 second pause. Any capture beats a step, then the first
-	/// priorityChalList entry that is legal, then a random legal step.
+	/// priorityChalList entry that is legal, then a random legal step; with none, the turn passes.
 	/// </summary>
 	IEnumerator DoAutoChalByComputer() {
 		isMovePrecessing = true;
@@ -383,6 +401,12 @@ public class GMSholoGoti : MonoBehaviour {
 			gmTo = getObjectByPosition(new Vector2(posTo.z, posTo.w));
 			GameObject gmObj = getObjectByPosition(new Vector2(posTo.x, posTo.y));
 			disapearTheGM(gmObj);
+		}
+		else if (possibleChalList.Count == 0) {
+			// No legal move: the turn goes back to side 1.
+			isMovePrecessing = false;
+			isPlayer2Turn = false;
+			yield break;
 		}
 		else {
 			// Vector4.zero means nothing was found. It cannot be a real move because (0,0) is not

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,6 +7,8 @@ public class BoardTests : World {
 	// Dual games (side 1 moves first) where side 1, then side 2, takes all of the other side's pieces.
 	const string SideOneWins = "0,2>0,3 1,4>1,3 0,3>2,3 2,5>1,4 2,3>2,5 2,5>4,3 3,5>3,4 4,3>2,5 2,5>0,3 1,5>1,4 0,3>2,5 0,5>1,5 2,5>0,5 0,5>0,3 4,4>4,3 4,2>4,4 4,5>3,4 4,4>2,4 2,5.5>2,5 2,4>2,5.5 1.5,5.5>2,5 2,5.5>2,4 2.5,5.5>2,5 2,4>2,5.5 1,6>1.5,5.5 2,5.5>2,5 2,6>2,5.5 2,5>1,6 3,6>2,6 1,6>3,6 2,5.5>2,6 3,6>1,6";
 	const string SideTwoWins = "0,2>0,3 0,4>0,2 1,2>0,3 0,2>0,4 2,2>2,3 2,4>2,2 3,2>2,3 1,4>3,2 4,2>4,3 4,4>4,2 0,1>1,2 2,2>0,2 1,1>1,2 0,2>2,2 2,1>1,2 2,2>0,2 1.5,0.5>2,1 3,2>1.5,0.5 3,1>3,2 4,2>2,2 4,1>3,2 2,2>4,2 2,0.5>2,1 1.5,0.5>3,2 2.5,0.5>2,1 3,2>1.5,0.5 2,0>2,0.5 1.5,0.5>2.5,0.5 1,0>1.5,0.5 0,2>1,2 3,0>2,1 1,2>2.5,0.5 1.5,0.5>2,1 2.5,0.5>1,2";
+	// A Single game where side 1 takes all of the computer's pieces.
+	const string SingleWins = "1,2>0,3 2,2>1,2 0,3>2,5 2,5>4,3 4,3>3,4 3,2>3,4 3,4>1,4 1,4>3,2 1,2>0,3 0,3>2,5 2,5>2,6 3,2>2,3 2,6>1,6 1,6>2,5 2,5>0,3 2,1>3,2 3,2>4,3 0,3>2,5 2,5>3,6 0,2>0,4 2,3>2,4 2,4>0,4 0,4>0,2 4,3>4,5 4,5>2,3";
 
 	static GameObject Piece(string xy) {
 		string[] p = xy.Split(',');
@@ -21,11 +24,11 @@ public class BoardTests : World {
 	string last;
 
 	// Taps each move's piece and point, then lets it slide; a move that does not go on from the last
-	// landing point first waits out a capture countdown.
+	// landing point first waits out a capture countdown and the computer's move.
 	void Play(string moves) {
 		foreach (string move in moves.Split(' ')) {
 			string[] m = move.Split('>');
-			while (m[0] != last && Driver.Find("textEatTimeP1") != null) Driver.Step();
+			while (m[0] != last && Driver.Find("textEatTimeP1") != null || GMSholoGoti.isMovePrecessing) Driver.Step();
 			foreach (string xy in m) {
 				Driver.Click(Piece(xy).name);
 				Driver.Step();
@@ -84,6 +87,13 @@ public class BoardTests : World {
 		Play("1,4>1,3 4,2>4,3 0,5>1,4");
 		Assert.Equal("tag_2", Piece("1,4").tag);
 		Assert.False(GMSholoGoti.isPlayer2Turn);
+		foreach (string xy in new[] { "3,2", "3,3", "0,2", "0,3" }) {
+			Driver.Click(Piece(xy).name);
+			Driver.Step();
+		}
+		Driver.Seconds(1);
+		Assert.Equal("tag_0", Piece("0,3").tag);
+		Assert.True(GMSholoGoti.isPlayer2Turn);
 	}
 
 	[Fact]
@@ -103,6 +113,7 @@ public class BoardTests : World {
 		Assert.Equal("14", Text("textRemainP2UP"));
 		Assert.Equal("5", Text("textEatTimeP1"));
 		Assert.False(GMSholoGoti.isPlayer2Turn);
+		Driver.Seconds(4.2f);
 		Play("4,3>4,5 4,5>2,3");
 		Assert.Equal("12", Text("textRemainP2UP"));
 		Assert.Null(Text("textEatTimeP1"));
@@ -110,10 +121,16 @@ public class BoardTests : World {
 		Driver.Click(Piece("2,4").name);
 		Driver.Seconds(5);
 		Assert.True(GMSholoGoti.isPlayer2Turn);
+		Play("2,5>3,4 2,3>2,5 2,5>2,4");
+		Assert.Null(Text("textEatTimeP1"));
+		Driver.Click(Piece("1,5").name);
+		Driver.Seconds(5);
+		Assert.True(GMSholoGoti.isPlayer2Turn);
 	}
 
 	[Fact]
 	public void ComputerStepsByPriorityAndCapturesWhenItCan() {
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Begin("btnPlayerSingle");
 		Play("1,2>0,3");
 		Driver.Seconds(1);
@@ -129,6 +146,7 @@ public class BoardTests : World {
 		Assert.Equal("15", Text("textRemainP1UP"));
 		Assert.Equal("tag_2", Piece("3,4").tag);
 		Assert.False(GMSholoGoti.isPlayer2Turn);
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 	}
 
 	[Fact]
@@ -146,6 +164,13 @@ public class BoardTests : World {
 		Driver.Seconds(1);
 		Assert.Equal("Sorry, Try Again!", Text("gameOverTitle"));
 		Assert.Equal(2, Ads0Manager.instance.interstitials);
+		Driver.Click("btnOption");
+		Driver.Click("btnPlayerSingle");
+		Driver.Step();
+		Play(SingleWins);
+		Driver.Seconds(3);
+		Assert.Equal("Congratulation, You Win!", Text("gameOverTitle"));
+		Assert.False(GMSholoGoti.isMovePrecessing);
 	}
 
 	[Fact]
