@@ -68,7 +68,7 @@ public class GMSholoGoti : MonoBehaviour {
 		pieceListT1.Clear();
 		pieceListT2.Clear();
 		for (int i = 0; i < boardPoints.Length; i++) {
-			var GMGoti = (GameObject)Instantiate(playerMain);
+			var GMGoti = Instantiate(playerMain);
 			GMGoti.transform.SetParent(ParentPieces);
 			GMGoti.transform.localScale *= 0.14f;
 			GMGoti.transform.position = boardPoints[i];

@@ -20,7 +20,7 @@ public class ManagerPlayerJet : MonoBehaviour {
 
 	void Awake(){		
 		// The first instance is kept; any later copy destroys its own object.
-		if (!(bool)instance){
+		if (!instance){
 			instance = this;
 		}
 		else {

@@ -166,7 +166,7 @@ public class ManagerUICrtrSelection : MonoBehaviour {
 			foreach (Transform child in crtrAvaterMesh) {
 				Destroy (child.gameObject);
 			}
-			GameObject newCrtr = GameObject.Instantiate (allCharacters [whichItem].crtrPFab) as GameObject;
+			GameObject newCrtr = GameObject.Instantiate (allCharacters [whichItem].crtrPFab);
 			newCrtr.transform.SetParent (crtrAvaterMesh);
 			// Scale 550 sizes the model for the main preview. The social dialog uses 420 and grid
 			// buttons use 270, so each slot has its own size.
@@ -186,7 +186,7 @@ public class ManagerUICrtrSelection : MonoBehaviour {
 			foreach (Transform child in crtrSocialAvaterMesh) {
 				Destroy (child.gameObject);
 			}
-			GameObject newCrtr = GameObject.Instantiate (allCharacters [whichItem].crtrPFab) as GameObject;
+			GameObject newCrtr = GameObject.Instantiate (allCharacters [whichItem].crtrPFab);
 			newCrtr.transform.SetParent (crtrSocialAvaterMesh);
 			newCrtr.transform.localScale = Vector3.one * 420;
 			newCrtr.transform.localPosition = Vector3.zero;
@@ -262,7 +262,7 @@ public class ManagerUICrtrSelection : MonoBehaviour {
 	void GenerateAllButtons ()
 	{
 		for (int i = 0; i < allCharacters.Length; i++) {
-			GameObject itemChild = Instantiate (btnPerCharacter) as GameObject;
+			GameObject itemChild = Instantiate (btnPerCharacter);
 			itemChild.name = "BtnPerCharacter_" + i;
 			ItemButtonCrtr itemChildButton = itemChild.GetComponent<ItemButtonCrtr> ();
 
