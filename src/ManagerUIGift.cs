@@ -490,9 +490,7 @@ public class ManagerUIGift : MonoBehaviour
     {
         DateTime storedDate = DateTime.FromBinary(Convert.ToInt64(savedTimeInString));
 
-        TimeSpan res = storedDate.Subtract(DateTime.Now);
-
-        return res;
+        return storedDate.Subtract(DateTime.Now);
     }
 
     //**** timer 

@@ -46,8 +46,7 @@ public class SpawnObjectL3 : MonoBehaviour {
         componontGameCam = this.GetComponent<ManagerGameCam>();
         // The colour id cycles with the play count, e.g. 7 plays and 5 colours gives id 2; it must
         // be set before createStamps reads it.
-        int tempId = DataPreferance.getNumOfTimesGamePlayed() % DataConstants.bgTopColors_B.Length;
-        DataConstants.levelWaysColorId = tempId;
+        DataConstants.levelWaysColorId = DataPreferance.getNumOfTimesGamePlayed() % DataConstants.bgTopColors_B.Length;
     }
 
     void Start() {
@@ -236,7 +235,6 @@ public class SpawnObjectL3 : MonoBehaviour {
                 yield return null;
             }
             watch.Stop();
-            long elapsedMs = watch.ElapsedMilliseconds;
             ManagerSound.instance.stopSound(ManagerSound.shooter_shrink);
         }
 
