@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class ManagerUICrtrLottery : MonoBehaviour {
 	// The offer appears only above this many coins.
-	const int lotteryPrice = 200;
+	public const int lotteryPrice = 200;
 
 	public GameObject panelCharecterWin;
 	public Image crtrWinImage;

@@ -134,7 +134,7 @@ public class ManagerUIOffers : MonoBehaviour
         // Sharing needs Android or iOS and the same challenge progress as rate us.
         bool is_Share = (DataConstants.isAndroid() || DataConstants.isIOS())
             && componantChallenge.getCurrentChallengeNumber() > 7 && componantChallenge.isChallengeCompletelyWin();
-        bool is_WinPrize = DataPreferance.getAvailableTotalCoin() > 200 && componantCrtrLottery.isUnlockedCharacterAvailable();
+        bool is_WinPrize = DataPreferance.getAvailableTotalCoin() > ManagerUICrtrLottery.lotteryPrice && componantCrtrLottery.isUnlockedCharacterAvailable();
         bool is_FreeCoin = componantGift.isEligibleForHourlyGift();
         bool is_VidepCoin = Ads0Manager.instance.isRVideoReady();
         bool is_InviteFriend = DataConstants.isAndroid() || DataConstants.isIOS() || DataConstants.isTizen();
