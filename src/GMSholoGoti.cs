@@ -251,12 +251,12 @@ public class GMSholoGoti : MonoBehaviour {
 	/// Countdown for a chained capture. selectedPiece stays set, so the player can keep jumping
 	/// until the turn passes at zero. With 5 the UI shows 5 to 1, one second apart.
 	/// </summary>
-	IEnumerator showMoreEatRoutine(int totalMinute) {
-		int minuteRemaining = totalMinute;
-		while (minuteRemaining > 0) {
-			componentGameUI.HideShowEatTimeOver(true, minuteRemaining.ToString());
+	IEnumerator showMoreEatRoutine(int totalSeconds) {
+		int secondsRemaining = totalSeconds;
+		while (secondsRemaining > 0) {
+			componentGameUI.HideShowEatTimeOver(true, secondsRemaining.ToString());
 			yield return new WaitForSeconds(1);
-			minuteRemaining--;
+			secondsRemaining--;
 		}
 		turnPlayerToNext();
 		componentGameUI.HideShowEatTimeOver(false, null);
@@ -376,13 +376,13 @@ public class GMSholoGoti : MonoBehaviour {
 			foreach (Vector4 item in eatablePos) {
 				Vector2 itemGMFrom = new Vector2(item.x, item.y);
 				Vector2 itemGMTo = new Vector2(item.z, item.w);
-				GameObject gm1 = getObjectByPosition(itemGMFrom);
-				GameObject gm2 = getObjectByPosition(itemGMTo);
-				if (gm2.CompareTag("tag_0") && !gm1.CompareTag("tag_0") && !gm1.CompareTag(itemGM.tag)) {
+				GameObject GMInBetween = getObjectByPosition(itemGMFrom);
+				GameObject LastPiece = getObjectByPosition(itemGMTo);
+				if (LastPiece.CompareTag("tag_0") && !GMInBetween.CompareTag("tag_0") && !GMInBetween.CompareTag(itemGM.tag)) {
 					// Eat options are stored as pairs: the even index holds the origin (z, w left
 					// at 0) and the next index holds (jumped piece, landing point).
 					possibleEatList.Add(itemGM.transform.position);
-					possibleEatList.Add(new Vector4(gm1.transform.position.x, gm1.transform.position.y, gm2.transform.position.x, gm2.transform.position.y));
+					possibleEatList.Add(new Vector4(GMInBetween.transform.position.x, GMInBetween.transform.position.y, LastPiece.transform.position.x, LastPiece.transform.position.y));
 				}
 			}
 		}

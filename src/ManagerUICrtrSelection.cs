@@ -344,17 +344,17 @@ public class ManagerUICrtrSelection : MonoBehaviour {
 		// The constraint count must not be zero, or this throws.
 		int rowCount = totalElement / columnCount;
 		float containerHeight;
-		int extraCellColumn = 0;
+		int extraCellRow = 0;
 
 		if (totalElement % columnCount != 0) {
-			extraCellColumn = 1;
+			extraCellRow = 1;
 		}
 		int offsetToAdd = (int)cellHeight;
 
 		// Height is full rows plus one for any partial row, plus one spacing per full row and one
 		// extra cell height as padding. For example, 10 items in 3 columns with cells of 200 and
 		// spacing of 20 give 3*200 + 200 + 3*20 + 200 = 1060.
-		containerHeight = (rowCount * cellHeight) + (extraCellColumn * cellHeight) + (rowCount * spaceHeight) + offsetToAdd;
+		containerHeight = (rowCount * cellHeight) + (extraCellRow * cellHeight) + (rowCount * spaceHeight) + offsetToAdd;
 		//*now create the size property
 		Vector2 newRectSize = rt.GetComponent<RectTransform> ().sizeDelta;
 		newRectSize = new Vector2 (newRectSize.x, containerHeight);

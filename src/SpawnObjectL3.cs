@@ -218,12 +218,12 @@ public class SpawnObjectL3 : MonoBehaviour {
         StartCoroutine(routineShrink());
     }
     IEnumerator routineShrink() {
-        Transform theShooter = stampsQueue.Peek();
-        if (theShooter == null) {
+        Transform theStamp = stampsQueue.Peek();
+        if (theStamp == null) {
             ManagerUI.instance.onPlayerDie();
             yield break;
         } else {
-            Transform go = theShooter.Find("Shooter");
+            Transform go = theStamp.Find("Shooter");
             float currentPosY = go.transform.localPosition.y;
 
             Stopwatch watch = Stopwatch.StartNew();

@@ -53,25 +53,25 @@ public class SplashScreen : MonoBehaviour {
     IEnumerator LoadNewScene1() {
         // LoadSceneAsync activates the scene on its own, and this loop only waits while progress
         // is exactly at about 0.9.
-        AsyncOperation uiScene = SceneManager.LoadSceneAsync("GamePlay3");
-        while (Mathf.Approximately(uiScene.progress, 0.9f)) {
+        AsyncOperation playScene = SceneManager.LoadSceneAsync("GamePlay3");
+        while (Mathf.Approximately(playScene.progress, 0.9f)) {
             yield return null;
         }
     }
 
     IEnumerator LoadNewScene2() {
-        AsyncOperation uiScene = SceneManager.LoadSceneAsync("GamePlay3");
+        AsyncOperation playScene = SceneManager.LoadSceneAsync("GamePlay3");
         // Holding activation lets the new scene wait until the counter reaches 100, then 0.3 s
         // more.
-        uiScene.allowSceneActivation = false;
-        while (Mathf.Approximately(uiScene.progress, 0.9f)) {
+        playScene.allowSceneActivation = false;
+        while (Mathf.Approximately(playScene.progress, 0.9f)) {
             yield return null;
         }
         while (percent < 100) {
             yield return null;
         }
         yield return new WaitForSeconds(0.3f);
-        uiScene.allowSceneActivation = true;
+        playScene.allowSceneActivation = true;
         yield return null;
     }
 
