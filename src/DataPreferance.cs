@@ -14,7 +14,7 @@ public static class DataPreferance
 		GameOver
 	}
 
-	public static DataPreferance.GameState currentGameState;
+	public static GameState currentGameState;
 	public static bool playerGravityEnabled;
 	public static bool eachFirstRun = true;
 	public static bool isLoadingAnything;

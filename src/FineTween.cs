@@ -250,7 +250,7 @@ public class FineTween : MonoBehaviour {
 		}
 
 		if (onMoveComplete != null) {
-			onMoveComplete (transform.transform.gameObject);
+			onMoveComplete (gameObject);
 		}
 	}
 
